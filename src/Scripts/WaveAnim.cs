@@ -1,0 +1,55 @@
+using UnityEngine;
+
+public class WaveAnim : MonoBehaviour {
+  public float count;
+  private float timey;
+  private float c;
+
+  public float dist;
+  public float speed;
+  private float startPos;
+  private float startPosy;
+
+  private bool paused;
+
+  private void OnEnable ()
+  {
+    LevelPause.onPauseGame += P;
+  }
+
+  private void OnDisable ()
+  {
+    LevelPause.onPauseGame -= P;
+  }
+
+  private void P (bool p)
+  {
+    paused = p;
+  }
+
+  private void Start()
+  {
+    startPos = transform.position.x;
+    startPosy = transform.position.y;
+
+    c = count * 10;
+  }
+
+  private void Update()
+  {
+    if (!paused)
+      count += Time.deltaTime * speed;
+    
+    if (count > 1)
+      count--;
+
+    float xPos = Mathf.Lerp(startPos, startPos + dist, count);
+
+    if (!paused)
+      timey += Time.deltaTime;
+
+    float yPos = startPosy + Mathf.Sin(timey * 2 + c) * 0.4f;
+
+    transform.position = new Vector3(xPos, yPos, transform.position.z);
+  }
+}
