@@ -25,6 +25,7 @@ public class CharacterMover : MonoBehaviour {
 	private void OnEnable ()
   {
     LevelPause.onPauseGame += P;
+    state = CharState.Idle;
     idleTime = Random.Range(0.0f, 1.0f);
     platform = GameObject.FindWithTag("platform").transform;
   }
