@@ -121,11 +121,11 @@ public class Level
 
     Box(l.Make("Ground", -9, -0.5f), 10, 1, false);
     Box(l.Make("Water", 5, -1.875f), 18, 4.25f, true).gameObject.AddComponent<DeathTrigger>().water = true;
-    Box(l.Make("Spikes", 11, 8.25f), 2, 15.5f, true).gameObject.AddComponent<DeathTrigger>();
+    Box(l.Make("Spikes", 8, 13.2f), 4, 5.5f, true).gameObject.AddComponent<DeathTrigger>();
     for (int i = 0; i < 3; i++)
     {
-      GameObject home = l.Make("Home", 8, 4.25f + i * 2.5f);
-      Box(home, 4, 2.5f, true);
+      GameObject home = l.Make("Home", 8, 1.95f + i * 3.4f);
+      Box(home, 4, 3.4f, true);
       l.homes[i] = home.AddComponent<HomeTrigger>();
       l.homes[i].myColor = i;
       l.homes[i].r = home.AddComponent<Renderer>();
