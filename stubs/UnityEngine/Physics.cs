@@ -85,13 +85,14 @@ namespace UnityEngine
 
     internal static void Step ()
     {
+      BoxCollider[] boxes = Boxes();
       foreach (Rigidbody body in Object.FindObjectsOfType<Rigidbody>().Where(r => !r.isKinematic))
       {
         if (body.useGravity) body.velocity += gravity * Time.deltaTime;
         body.transform.position += body.velocity * Time.deltaTime;
         BoxCollider me = body.GetComponent<BoxCollider>();
         if (!body.useGravity || me == null || !me.enabled) continue;
-        foreach (BoxCollider b in Boxes())
+        foreach (BoxCollider b in boxes)
         {
           if (b.gameObject == body.gameObject || b.isTrigger || !me.Overlaps(b)) continue;
           if (me.Min.y + me.Max.y <= b.Min.y + b.Max.y) continue;
@@ -100,7 +101,6 @@ namespace UnityEngine
         }
       }
       HashSet<(BoxCollider, BoxCollider)> now = new HashSet<(BoxCollider, BoxCollider)>();
-      BoxCollider[] boxes = Boxes();
       foreach (BoxCollider t in boxes.Where(b => b.isTrigger))
       {
         foreach (BoxCollider c in boxes.Where(c => c.gameObject != t.gameObject && t.Overlaps(c)))
