@@ -19,7 +19,7 @@ public class ParticlSpawn : MonoBehaviour {
 
     for (int i = 0; i < 100; i++)
     {
-      GameObject _p = Instantiate(p, transform.position, Quaternion.identity) as GameObject;
+      GameObject _p = Instantiate(p, transform.position, Quaternion.identity);
       _p.transform.parent = transform;
       _p.SetActive(false);
       particles.Add(_p);
@@ -48,7 +48,7 @@ public class ParticlSpawn : MonoBehaviour {
       }
       if (!foundParticl)
       {
-        GameObject _p = Instantiate(p, transform.position, Quaternion.identity) as GameObject;
+        GameObject _p = Instantiate(p, transform.position, Quaternion.identity);
         _p.transform.parent = transform;
 
         _p.transform.position = pos + new Vector3(Random.Range(0.0f, 1.0f), Random.Range(0.0f, 1.0f), Random.Range(0.0f, 1.0f));

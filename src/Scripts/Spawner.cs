@@ -26,7 +26,7 @@ public class Spawner : MonoBehaviour {
 
     for (int i = 0; i < 20; i++)
     {
-      GameObject c = Instantiate(character, transform.position, Quaternion.identity) as GameObject;
+      GameObject c = Instantiate(character, transform.position, Quaternion.identity);
       c.transform.parent = transform;
       c.SetActive(false);
       chars.Add(c);
@@ -88,7 +88,7 @@ public class Spawner : MonoBehaviour {
 
       if (!gotChar)
       {
-        GameObject c = Instantiate(character, transform.position, Quaternion.identity) as GameObject;
+        GameObject c = Instantiate(character, transform.position, Quaternion.identity);
         c.transform.parent = transform;
 
         c.transform.position = spawnPos;
