@@ -24,7 +24,7 @@ public class CharacterMover : MonoBehaviour {
 
 	private void OnEnable ()
   {
-    LevelPause.onPauseGame += P;
+    LevelPause.onPauseGame += OnPauseGame;
     state = CharState.Idle;
     idleTime = Random.Range(0.0f, 1.0f);
     platform = GameObject.FindWithTag("platform").transform;
@@ -32,10 +32,10 @@ public class CharacterMover : MonoBehaviour {
 
   private void OnDisable ()
   {
-    LevelPause.onPauseGame -= P;
+    LevelPause.onPauseGame -= OnPauseGame;
   }
 
-  private void P (bool p)
+  private void OnPauseGame (bool p)
   {
     paused = p;
   }

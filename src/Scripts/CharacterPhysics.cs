@@ -21,17 +21,17 @@ public class CharacterPhysics : MonoBehaviour {
 
   private void OnEnable ()
   {
-    LevelPause.onPauseGame += P;
+    LevelPause.onPauseGame += OnPauseGame;
     idleTime = Random.Range(0.0f, 1.0f);
     rB = GetComponent<Rigidbody>();
   }
 
   private void OnDisable ()
   {
-    LevelPause.onPauseGame -= P;
+    LevelPause.onPauseGame -= OnPauseGame;
   }
 
-  private void P (bool p)
+  private void OnPauseGame (bool p)
   {
     paused = p;
 

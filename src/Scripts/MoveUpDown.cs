@@ -25,16 +25,16 @@ public class MoveUpDown : MonoBehaviour {
 	private void OnEnable ()
   {
     rB = GetComponent<Rigidbody>();
-    LevelPause.onPauseGame += P;
+    LevelPause.onPauseGame += OnPauseGame;
     gravity = Physics.gravity.y;
   }
 
   private void OnDisable ()
   {
-    LevelPause.onPauseGame -= P;
+    LevelPause.onPauseGame -= OnPauseGame;
   }
 
-  private void P (bool p)
+  private void OnPauseGame (bool p)
   {
     paused = p;
 

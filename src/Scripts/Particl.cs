@@ -13,15 +13,15 @@ public class Particl : MonoBehaviour {
   {
     rB = transform.GetComponent<Rigidbody>();
 
-    LevelPause.onPauseGame += P;
+    LevelPause.onPauseGame += OnPauseGame;
   }
 
   private void OnDisable ()
   {
-    LevelPause.onPauseGame -= P;
+    LevelPause.onPauseGame -= OnPauseGame;
   }
 
-  private void P (bool p)
+  private void OnPauseGame (bool p)
   {
     paused = p;
 

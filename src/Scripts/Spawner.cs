@@ -21,7 +21,7 @@ public class Spawner : MonoBehaviour {
 
   private void OnEnable ()
   {
-    LevelPause.onPauseGame += P;
+    LevelPause.onPauseGame += OnPauseGame;
     chars = new List<GameObject>();
 
     for (int i = 0; i < 20; i++)
@@ -38,10 +38,10 @@ public class Spawner : MonoBehaviour {
 
   private void OnDisable ()
   {
-    LevelPause.onPauseGame -= P;
+    LevelPause.onPauseGame -= OnPauseGame;
   }
 
-  private void P (bool p)
+  private void OnPauseGame (bool p)
   {
     paused = p;
   }

@@ -14,15 +14,15 @@ public class WaveAnim : MonoBehaviour {
 
   private void OnEnable ()
   {
-    LevelPause.onPauseGame += P;
+    LevelPause.onPauseGame += OnPauseGame;
   }
 
   private void OnDisable ()
   {
-    LevelPause.onPauseGame -= P;
+    LevelPause.onPauseGame -= OnPauseGame;
   }
 
-  private void P (bool p)
+  private void OnPauseGame (bool p)
   {
     paused = p;
   }
