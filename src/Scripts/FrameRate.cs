@@ -5,7 +5,7 @@ public class FrameRate : MonoBehaviour {
 
   private Text myText;
 
-  private float deltadelta;
+  private float smoothDelta;
 
 	private void Start ()
   {
@@ -15,9 +15,9 @@ public class FrameRate : MonoBehaviour {
 
 	private void Update ()
   {
-    deltadelta = Mathf.Lerp(deltadelta, Time.deltaTime, 0.5f);
+    smoothDelta = Mathf.Lerp(smoothDelta, Time.deltaTime, 0.5f);
 
-    int fps = (int)(1 / deltadelta);
+    int fps = (int)(1 / smoothDelta);
 
     if (myText != null) myText.text = "<color=#1a4491><b>Frame Rate : </b></color>" + 
                                       "<color=#1a44918><b>" + fps + "</b></color>";

@@ -3,7 +3,7 @@ using UnityEngine;
 public class WaveAnim : MonoBehaviour {
   public float count;
   private float timey;
-  private float c;
+  private float phase;
 
   public float dist;
   public float speed;
@@ -32,7 +32,7 @@ public class WaveAnim : MonoBehaviour {
     startPos = transform.position.x;
     startPosy = transform.position.y;
 
-    c = count * 10;
+    phase = count * 10;
   }
 
   private void Update()
@@ -48,7 +48,7 @@ public class WaveAnim : MonoBehaviour {
     if (!paused)
       timey += Time.deltaTime;
 
-    float yPos = startPosy + Mathf.Sin(timey * 2 + c) * 0.4f;
+    float yPos = startPosy + Mathf.Sin(timey * 2 + phase) * 0.4f;
 
     transform.position = new Vector3(xPos, yPos, transform.position.z);
   }
