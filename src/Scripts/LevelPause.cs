@@ -69,8 +69,7 @@ public class LevelPause : MonoBehaviour {
         EventSystem eventSystem = EventSystem.current;
         List<RaycastResult> results = new List<RaycastResult>();
 
-        PointerEventData pointer;
-        pointer = new PointerEventData(eventSystem);
+        PointerEventData pointer = new PointerEventData(eventSystem);
         pointer.position = Input.mousePosition;
 
         eventSystem.RaycastAll(pointer, results);
@@ -79,9 +78,7 @@ public class LevelPause : MonoBehaviour {
         {
           for (int i = 0; i < results.Count; i++)
           {
-            RaycastResult current = results[i];
-            GameObject obj = current.gameObject;
-            if (obj == sliderHandle)
+            if (results[i].gameObject == sliderHandle)
             {
               clickedSlider = true;
             }
