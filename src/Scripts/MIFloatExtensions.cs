@@ -5,24 +5,24 @@ public static class MIFloatExtensions {
 	public static float MIScaleRange( this float value, float oldMin, float oldMax, float newMin, float newMax )
     {
         
-        bool oldMinSmaller = false;
+        bool oldReversed = false;
         float mOldMin = Mathf.Min( oldMin, oldMax );
         float mOldMax = Mathf.Max( oldMin, oldMax );
-        if ( mOldMin != oldMin ) oldMinSmaller = true;
+        if ( mOldMin != oldMin ) oldReversed = true;
         
         
-        bool newMinSmaller = false;
+        bool newReversed = false;
         float mNewMin = Mathf.Min( newMin, newMax );
         float mNewMax = Mathf.Max( newMin, newMax );
-        if ( mNewMin != newMin ) newMinSmaller = true;
+        if ( mNewMin != newMin ) newReversed = true;
         
         
         float firstPass = ( value - mOldMin) * ( mNewMax - mNewMin ) / ( mOldMax - mOldMin );
-        if ( oldMinSmaller ) firstPass = ( mOldMax - value) * ( mNewMax - mNewMin ) / ( mOldMax - mOldMin );
+        if ( oldReversed ) firstPass = ( mOldMax - value) * ( mNewMax - mNewMin ) / ( mOldMax - mOldMin );
         
         
         float secondPass = firstPass + mNewMin;
-        if ( newMinSmaller ) secondPass = mNewMax - firstPass;
+        if ( newReversed ) secondPass = mNewMax - firstPass;
         
         
         return secondPass;
